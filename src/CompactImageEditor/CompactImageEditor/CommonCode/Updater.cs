@@ -29,7 +29,7 @@ namespace Quadatec.Apps.ImageResizer.CommonCode
             {
                 using (HttpClient client = new HttpClient())
                 {
-                    JObject info = JObject.Parse(await (await client.GetAsync("https://updates.example/repository")).Content.ReadAsStringAsync());
+                    JObject info = JObject.Parse(await (await client.GetAsync(Environment.GetEnvironmentVariable("UPDATE_REPOSITORY") ?? "https://updates.example/repository")).Content.ReadAsStringAsync());
                     downloadUrl = info.SelectToken("super-resizer.link").ToString();
                     NewVersion = info.SelectToken("super-resizer.version").ToString();
                     Message = info.SelectToken("super-resizer.message").ToString();
