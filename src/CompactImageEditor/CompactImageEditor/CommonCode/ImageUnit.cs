@@ -14,10 +14,10 @@ namespace Quadatec.Apps.ImageResizer.CommonCode
         public ImageUnit(FileInfo imgInfo)
         {
             ImageInfo = imgInfo;
-            using (Image tmp = Image.FromFile(ImageInfo.FullName))
+            using (Image image = Image.FromFile(ImageInfo.FullName))
             {
-                this.OldHeight = tmp.Height;
-                this.OldWidth = tmp.Width;
+                this.OldHeight = image.Height;
+                this.OldWidth = image.Width;
             }
             this.NewHeight = OldHeight;
             this.NewWidth = OldWidth;

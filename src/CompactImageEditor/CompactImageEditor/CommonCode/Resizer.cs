@@ -8,9 +8,9 @@ namespace Quadatec.Apps.ImageResizer.CommonCode
     {
         public static async Task<Image> Resize(double newHeight, double newWidth, string imgPath)
         {
-            using (Image tmp = Image.FromFile(imgPath))
+            using (Image image = Image.FromFile(imgPath))
             {
-                return await Resize(newHeight, newWidth, tmp);
+                return await Resize(newHeight, newWidth, image);
             }
         }
 
